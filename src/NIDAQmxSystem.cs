@@ -1,0 +1,46 @@
+using IPETRONIK.IPEmotion.Acquisition.MalApi;
+
+namespace NIDAQmx
+{
+    /// <summary>
+    /// Generic system extension with no behaviour of its own; the device-specific system classes
+    /// carry the setup that runs when a device is added.
+    /// </summary>
+    public class NIDAQmxSystem : IMalNodeExtension
+    {
+        #region Properties
+
+        /// <value>
+        /// Reference to the MAL node to which this driver is attached.
+        /// </value>
+        public IMalNode MalNode
+        {
+            get;
+            set;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Called if the hardware is added in the hardware editor instead
+        /// of loading an existing configuration.
+        /// </summary>
+        public void InitAfterUserCreate()
+        {
+        }
+
+        /// <summary>
+        /// Called after the hardware configuration is loaded.
+        /// </summary>
+        public void InitAfterLoad()
+        {
+        }
+
+        /// <summary>
+        /// Called before the driver is removed in the hardware editor.
+        /// </summary>
+        public void CleanupBeforeUserDelete()
+        {
+        }
+    }
+}
