@@ -1,0 +1,10 @@
+namespace NIDAQmx
+{
+    /// <summary>
+    /// The measuring mode of a counter channel, stored as the ushort "counterMode" parameter.
+    /// </summary>
+    enum NDCounterPwmMode
+    {
+        PWM
+    }
+}
