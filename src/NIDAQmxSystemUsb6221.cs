@@ -33,7 +33,6 @@ namespace NIDAQmx
 
             MalNode.SetParameter("productType", "USB-6221 (BNC)");
 
-            IMalNodeExtension mne = MalNode.Extension;
             List<IMalNodeExtension> childDriverList = MalNode.ChildExtensionList;
 
             ushort dioLine = 0;

@@ -30,7 +30,6 @@ namespace NIDAQmx
 
             MalNode.SetParameter("productType", "USB-6229 (BNC)");
 
-            IMalNodeExtension mne = MalNode.Extension;
             List<IMalNodeExtension> childDriverList = MalNode.ChildExtensionList;
 
             ushort dioLine = 0;

@@ -26,7 +26,6 @@ namespace NIDAQmx
 
             MalNode.SetParameter("productType", "USB-6501");
 
-            IMalNodeExtension mne = MalNode.Extension;
             List<IMalNodeExtension> childDriverList = MalNode.ChildExtensionList;
 
             // Unlike the 6221 and 6229, ports start at 0 and never wrap, so a 25th DIO channel
