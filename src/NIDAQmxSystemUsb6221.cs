@@ -37,7 +37,7 @@ namespace NIDAQmx
 
             ushort dioLine = 0;
             ushort dioPort = 1;
-            ushort dioCtr = 0;
+            ushort ciCtr = 0;
             ushort aiCtr = 0;
             ushort aoCtr = 0;
             // Each child is cast to NIDAQmxModule, so a child of any other type throws here.
@@ -112,7 +112,7 @@ namespace NIDAQmx
 
                             // Only the first counter uses the 1 kHz timing source; every later one
                             // uses AI_Aging.
-                            if (dioCtr == 0)
+                            if (ciCtr == 0)
                             {
                                 child.MalNode.SetParameter("timingSource",
                                     (ushort)NDCounterTimingSource.OneKhzTimingSource);
@@ -126,9 +126,9 @@ namespace NIDAQmx
                             child.MalNode.Name =
                                 Convert.ToString(MalNode.MalConfiguration
                                 .ChildExtensionList.Count + 1)
-                                + "-ctr" + dioCtr.ToString();
+                                + "-ctr" + ciCtr.ToString();
 
-                            dioCtr++;
+                            ciCtr++;
                             break;
                     }
                 }

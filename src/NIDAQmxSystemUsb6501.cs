@@ -32,7 +32,7 @@ namespace NIDAQmx
             // would be named port3/line0.
             ushort dioLine = 0;
             ushort dioPort = 0;
-            ushort dioCtr = 0;
+            ushort ciCtr = 0;
             // Each child is cast to NIDAQmxModule, so a child of any other type throws here.
             foreach (NIDAQmxModule module in childDriverList)
             {
@@ -75,9 +75,9 @@ namespace NIDAQmx
                             child.MalNode.Name =
                                 Convert.ToString(MalNode.MalConfiguration
                                 .ChildExtensionList.Count + 1)
-                                + "-ctr" + dioCtr.ToString();
+                                + "-ctr" + ciCtr.ToString();
 
-                            dioCtr++;
+                            ciCtr++;
                             break;
                     }
                 }
